@@ -16,8 +16,9 @@ namespace IxreNo
         [STAThread]
         static void Main()
         {
-            // Create/use a mutex to detect multiple instances
-            using (Mutex mutex = new Mutex(false, Assembly.GetExecutingAssembly().GetType().GUID.ToString()))
+            // Create/use a mutex to detect multiple instances; it is named by this program's own
+            // Program type, so other programs don't share it.
+            using (Mutex mutex = new Mutex(false, typeof(Program).GUID.ToString()))
             {
                 bool hasHandle = false;
                 try

@@ -369,14 +369,14 @@ namespace ixvilor
             }
 
             // The fallback must stay last; anything after it would never match traffic from
-            // socks-in.
+            // socks-in. Direct mode sends it to direct, every other mode to proxy-out.
             if (includePrivateAndFallback)
             {
                 rules.Add(new JObject
                 {
                     ["type"] = "field",
                     ["inboundTag"] = inboundAll,
-                    [fallbackKey ?? "outboundTag"] = fallbackValue ?? "proxy-out"
+                    [fallbackKey ?? "outboundTag"] = fallbackValue ?? (context.RouteMode == RouteMode.Direct ? "direct" : "proxy-out")
                 });
             }
 
@@ -521,9 +521,10 @@ namespace ixvilor
                 case JSONValue.Kind.String:
                     return v.String ?? string.Empty;
                 case JSONValue.Kind.Number:
-                    // Numbers are narrowed to int and a missing number becomes 0, so port values
-                    // arrive as integers.
-                    return (int)(v.Number ?? 0);
+                    // Whole numbers become long and a missing number becomes 0, so port values
+                    // arrive as integers; fractions and out-of-range values stay double.
+                    double number = v.Number ?? 0;
+                    return number == Math.Floor(number) && Math.Abs(number) < long.MaxValue ? (object)(long)number : number;
                 case JSONValue.Kind.Bool:
                     return v.Bool ?? false;
                 case JSONValue.Kind.Null:

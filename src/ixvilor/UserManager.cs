@@ -29,14 +29,18 @@ public class UserManager : INotifyPropertyChanged
     public async Task FetchUserAsync(Action<bool> completion)
     {
         IsLoading = true;
+        bool fetched = false;
         
         try
         {
             User = await APIClient.Shared.FetchUserInfoAsync();
+            fetched = true;
             Console.WriteLine("✅ 从API服务器获取到用户信息");
             completion(true);
         }
-        catch
+        // A callback that throws after a successful fetch reaches the caller; only a failed
+        // fetch is reported as false.
+        catch when (!fetched)
         {
             // Any failure clears the profile rather than keeping a stale one.
             User = null;
