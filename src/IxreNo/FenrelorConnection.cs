@@ -130,8 +130,6 @@ namespace IxreNo
         /// </summary>
         public static byte[] DownloadData(string absolutePath)
         {
-            string path = absolutePath;
-
             using (WebClient client = new WebClient()
             {
                 Encoding = System.Text.Encoding.UTF8
@@ -141,7 +139,7 @@ namespace IxreNo
 
                 try
                 {
-                    return client.DownloadData(path);
+                    return client.DownloadData(absolutePath);
                 }
                 catch (Exception)
                 {
@@ -179,12 +177,12 @@ namespace IxreNo
         /// </summary>
         public static string LoadText(string propertyName)
         {
-            var user = TypeDescriptor.GetProperties(Properties.Settings.Default)[propertyName];
+            var userSettingProperty = TypeDescriptor.GetProperties(Properties.Settings.Default)[propertyName];
             try
             {
-                if (user != null)
+                if (userSettingProperty != null)
                 {
-                    return StringCipher.StringCipher.Decrypt(user.GetValue(Properties.Settings.Default).ToString(), Globals.CypherKey);
+                    return StringCipher.StringCipher.Decrypt(userSettingProperty.GetValue(Properties.Settings.Default).ToString(), Globals.CypherKey);
                 }
                 return null;
             }
