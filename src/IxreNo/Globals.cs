@@ -3,10 +3,7 @@ using System.Reflection;
 using Shadowsocks.Controller;
 using Shadowsocks.Model;
 using System.Collections.Generic;
-using System.Drawing.Drawing2D;
-using Microsoft.Win32;
 using IxreNo.Models;
-using Newtonsoft.Json;
 
 namespace IxreNo
 {

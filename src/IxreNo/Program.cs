@@ -1,11 +1,7 @@
 using System;
 using System.Windows.Forms;
-using System.Reflection;
-using Newtonsoft.Json;
-using StringCipher;
 using System.Threading;
 using Shadowsocks.Controller;
-using IxreNo.Models;
 
 namespace IxreNo
 {
